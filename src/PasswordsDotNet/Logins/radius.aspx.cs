@@ -191,7 +191,7 @@ public partial class logins_radius : System.Web.UI.Page, IRequiresSessionState
         string timeToLive = Session["RADIUSTTL"].ToString();
         string retries = Session["RADIUSRetries"].ToString();
 
-        string localIP = ipHostEntry.AddressList[1].ToString();
+        string localIP = ipHostEntry.AddressList.First(a => a.AddressFamily == AddressFamily.InterNetwork).ToString();
         string username = Username.Text;
         string password = RADIUSPassword.Text;
 
