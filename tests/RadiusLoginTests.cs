@@ -119,9 +119,10 @@ public class RadiusLoginTests : IDisposable
     {
         await SignIn();
         await Login("wrong");
-        for (int tick = 1; tick <= 5; tick++) await Post(RadiusPage, "__EVENTTARGET=Timer1&Username=alice&RADIUSPassword=");
+        Func<Task> tick = () => Post(RadiusPage, "__EVENTTARGET=Timer1&Username=alice&RADIUSPassword=");
+        for (int count = 1; count <= 5; count++) await tick();
         Assert.Contains("The UserName or Password appears to be incorrect", page);
-        await Post(RadiusPage, "__EVENTTARGET=Timer1&Username=alice&RADIUSPassword=");
+        await tick();
         Assert.Contains("Status: Awaiting Login", page);
     }
 }
