@@ -17,7 +17,6 @@
 </ContentTemplate>
 </asp:UpdatePanel>
 <asp:Button ID="LogonButton2" runat="server" style="display:none" OnClick="LogonButton2_Click" />
-<asp:Timer ID="Timer2" runat="server" Enabled="false" />
 <script type="text/javascript">
 function clickLogonButton2() { document.getElementById('<%= LogonButton2.ClientID %>').click(); }
 </script>

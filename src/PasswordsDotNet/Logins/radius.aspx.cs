@@ -18,7 +18,11 @@ using Ais.Net.Radius.Attributes;
 
 public partial class logins_radius : System.Web.UI.Page, IRequiresSessionState
 {
-    public static int Counter = 0;
+    public int Counter
+    {
+        get { return Convert.ToInt32(ViewState["Counter"]); }
+        set { ViewState["Counter"] = value; }
+    }
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -249,7 +253,8 @@ public partial class logins_radius : System.Web.UI.Page, IRequiresSessionState
                 // Check if user is locked out by bad login attempts
                 if (Convert.ToInt32(Session["LoginFailureCount"]) >= Convert.ToInt32(Session["BruteForceAttempts"]))
                 {
-                    HttpContext.Current.Response.Redirect("/error/bruteforcelockout.aspx", true);
+                    HttpContext.Current.Response.Redirect("/error/bruteforcelockout.aspx", false);
+                    return;
                 }
 
                 StatusLabel.Text = "The UserName or Password appears to be incorrect. Please try again.";
@@ -293,7 +298,7 @@ public partial class logins_radius : System.Web.UI.Page, IRequiresSessionState
         {
             StatusLabel.Text = "Status: Awaiting Login";
             StatusLabel.ForeColor = Color.FromArgb(119,119,119);
-            Timer2.Enabled = false;
+            Timer1.Enabled = false;
         }
     }
 
