@@ -96,7 +96,7 @@ public partial class logins_radius : System.Web.UI.Page, IRequiresSessionState
     {        
         // since we're on another domain, it may not have realized the login was successful ... we redirect from jscript function running in the browser
         string controlScript = "clickLogonButton2();";
-        ScriptManager.RegisterStartupScript(this, GetType(), "CloseWindow", controlScript.ToString(), true);
+        ScriptManager.RegisterStartupScript(this, GetType(), "CloseWindow", controlScript, true);
     }
 
     public void CheckCorrectAuthenticationPage()
@@ -190,8 +190,8 @@ public partial class logins_radius : System.Web.UI.Page, IRequiresSessionState
 
         string serverIP = Session["RADIUSServerIP"].ToString();
         string serverPort = Session["RADIUSServerPort"].ToString();
-        string timeout = Convert.ToInt32(Session["RADIUSSendTimeout"]) * 1000 + "";
-        string receiveTimeout = Convert.ToInt32(Session["RADIUSReceiveTimeout"]) * 1000 + "";
+        int sendTimeout = Convert.ToInt32(Session["RADIUSSendTimeout"]) * 1000;
+        int receiveTimeout = Convert.ToInt32(Session["RADIUSReceiveTimeout"]) * 1000;
         string timeToLive = Session["RADIUSTTL"].ToString();
         string retries = Session["RADIUSRetries"].ToString();
 
@@ -200,8 +200,8 @@ public partial class logins_radius : System.Web.UI.Page, IRequiresSessionState
         string password = RADIUSPassword.Text;
 
         Client rClient = new Client(serverIP, Convert.ToUInt16(serverPort), svrRadiusSecret);
-        rClient.SendTimeout = Convert.ToInt32(timeout);
-        rClient.ReceiveTimeout = Convert.ToInt32(receiveTimeout);
+        rClient.SendTimeout = sendTimeout;
+        rClient.ReceiveTimeout = receiveTimeout;
         rClient.Ttl = Convert.ToInt16(timeToLive);
 
         if (Convert.ToString(Session["RADIUSUsernameReadOnly"]) == "True")
@@ -270,7 +270,7 @@ public partial class logins_radius : System.Web.UI.Page, IRequiresSessionState
             Passwordstate.Authenticate.QueryADAuthenticationDetails(Session["UserID"].ToString(), false, true); // It doesn't matter what is passed into this function
 
             // Add Auditing Entry here so we can capture possible issues with communicating with the Radius Server
-            Passwordstate.Audit.AddAuditing("Login Attempt Failed", "Failed 'RADIUS' login for UserID '" + Session["UserID"] + "' from the IP Address '" + Passwordstate.Common.GetIPAddress() + "'. Error = " + ex.Message.ToString());
+            Passwordstate.Audit.AddAuditing("Login Attempt Failed", "Failed 'RADIUS' login for UserID '" + Session["UserID"] + "' from the IP Address '" + Passwordstate.Common.GetIPAddress() + "'. Error = " + ex.Message);
 
             StatusLabel.Text = "An error has occured. See Auditing data.";
             StatusLabel.ForeColor = Color.Red;
